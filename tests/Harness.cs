@@ -26,14 +26,11 @@ public abstract class Harness
         AdMobAd.HasFill = Chartboost.HasFill = Advertisement.HasFill = true;
         GameManager.isfrontTriggerCar = GameManager.isRearTriggerCar = false;
         Communicator.GetInstance().DestroyInstance();
-        GameObject oldAds = GameObject.FindGameObjectWithTag("adsObject");
-        if (oldAds != null)
-        {
-            UnityEngine.Object.Destroy(oldAds);
-        }
         Host.scenes = (Action[])Program.Scenes.Clone();
         Host.scenes[0] = () =>
         {
+            // A fresh boot: the last boot's persistent ad object goes first.
+            UnityEngine.Object.Destroy(GameObject.FindGameObjectWithTag("adsObject"));
             Program.Boot();
             spy = GameObject.FindGameObjectWithTag("adsObject").AddComponent<Spy>();
         };
@@ -58,11 +55,13 @@ public abstract class Harness
     }
 
     /// <summary>
-    /// Boots, opens the level as the menu would and runs its first frame.
+    /// Boots, opens the level as the menu would and runs its first frame; the Spy keeps only
+    /// what the level asks.
     /// </summary>
     protected GameManager Level(int index)
     {
         Boot();
+        spy.asked.Clear();
         Application.LoadLevel(index);
         Frames(1);
         return GameObject.Find("GameManager").GetComponent<GameManager>();
