@@ -65,6 +65,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
         rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
         rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
         rewardBasedVideo.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
+        RequestRewardBasedVideo();
 
     }
 
@@ -266,7 +267,8 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
         bannerView.OnAdLoaded += HandleAdLoaded;
         // Called when an ad request failed to load.
         bannerView.OnAdFailedToLoad += HandleAdFailedToLoad;
-        bannerView.OnAdLoaded += HandleAdOpened;
+        // Called when an ad is clicked.
+        bannerView.OnAdOpening += HandleAdOpened;
         // Called when the user returned from the app after an ad click.
         bannerView.OnAdClosed += HandleAdClosed;
         // Called when the ad click caused the user to leave the application.
