@@ -10,8 +10,8 @@ public class GameManager : MonoBehaviour
     Communicator stats;
     public GameObject[] cars;
     /// <summary>
-    /// These are static, so they keep their values across scene loads. Only the parking branch in
-    /// Update clears them.
+    /// These are static, so they keep their values across scene loads. Start and the parking branch
+    /// in Update clear them.
     /// </summary>
     public static bool isfrontTriggerCar = false, isRearTriggerCar;
     public GameObject controlsCanvas, secondaryCanvas;
@@ -72,6 +72,7 @@ public class GameManager : MonoBehaviour
         // A level end or pause leaves timeScale at 0.
         Time.timeScale = 1;
         missionFail = false;
+        isfrontTriggerCar = isRearTriggerCar = false;
 
 
 
@@ -205,9 +206,9 @@ public class GameManager : MonoBehaviour
     }
     public void CalculateAndPrintTime()
     {
-        // Remaining = timeLimit + startTime - timeSinceLevelLoad. Example: 180 + 0 - 75.4 = 104.6,
-        // shown as "1 : 45" (floor of 104.6/60, round of 104.6 % 60).
-        timeElapsed.text = ("Time : " + (Mathf.FloorToInt((timeLimit + startTime - Time.timeSinceLevelLoad) / 60)) + " : " + (Mathf.Round((timeLimit + startTime - Time.timeSinceLevelLoad) % 60)));
+        // Remaining = timeLimit + startTime - timeSinceLevelLoad, rounded to whole seconds. Example:
+        // 180 + 0 - 75.4 = 104.6, rounded 105, shown as "1 : 45" (floor of 105/60, 105 % 60).
+        timeElapsed.text = ("Time : " + (Mathf.FloorToInt(Mathf.Round(timeLimit + startTime - Time.timeSinceLevelLoad) / 60)) + " : " + (Mathf.Round(timeLimit + startTime - Time.timeSinceLevelLoad) % 60));
     }
 
     /// <summary>

@@ -86,7 +86,7 @@ public class GameTests : Harness
         Assert.Equal(3, Count("Vibrate"));
         Assert.Equal(5, stats.gameState);
         Assert.Equal(0, Time.timeScale);
-        Assert.StartsWith("Time : 2 : ", manager.missionEndTime.text);
+        Assert.Equal("Time : 3 : 0", manager.missionEndTime.text);
         Assert.True(manager.missionStars0.activeSelf);
         Assert.True(manager.MissionFailedText.activeSelf);
         Assert.Equal(new[] { "CacheInterstitialNew", "ShowAdsGameOver" }, spy.asked);
@@ -172,9 +172,12 @@ public class GameTests : Harness
             GameManager manager = Level(2);
             Communicator.GetInstance().crashCount = 2;
             Time.timeScale = 0;
+            // The car was on both triggers, moving, when the level ended.
+            GameManager.isfrontTriggerCar = GameManager.isRearTriggerCar = true;
             press(manager);
             Frames(1);
             Assert.Equal(scene, Application.loadedLevel);
+            Assert.Null(GameObject.Find("Mission Completed"));
             Assert.Equal(1, Time.timeScale);
             Assert.Equal(0, Communicator.GetInstance().crashCount);
         }
