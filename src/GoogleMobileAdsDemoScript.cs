@@ -26,7 +26,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
     /// Static flags for AdMob readiness. Load callbacks set them; opening, closing or failing
     /// clears them. So each loaded ad is offered at most once before a new request.
     /// </summary>
-    static bool addsready = false, addsreadyReward = false;
+    static bool interstitialReady = false, rewardedVideoReady = false;
     private bool isavailable;
 
     public static bool isChartboostPlaying;
@@ -43,7 +43,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
     {
         // Clearing the flag forces CacheInterstitialNew to request an interstitial, so
         // interstitial is always non-null after this.
-        addsready = false;
+        interstitialReady = false;
         CacheInterstitialNew();
         RequestBanner();
         Chartboost.cacheMoreApps(CBLocation.Default);
@@ -86,10 +86,10 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
     /// </summary>
     void CacheInterstitialNew()
     {
-        if (addsready == false)
+        if (interstitialReady == false)
         {
             RequestInterstitial();
-            addsready = false;
+            interstitialReady = false;
         }
         if (Chartboost.hasInterstitial(CBLocation.MainMenu) == false)
         {
@@ -144,11 +144,11 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
         {
             Advertisement.Show("mainmenurewarded");
         }
-        else if (addsready)
+        else if (interstitialReady)
         {
             ShowInterstitial();
         }
-        else if (addsreadyReward)
+        else if (rewardedVideoReady)
         {
             rewardBasedVideo.Show();
         }
@@ -173,11 +173,11 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
             Advertisement.Show("LevelCompletedefault");
         }
 
-        else if (addsreadyReward)
+        else if (rewardedVideoReady)
         {
             rewardBasedVideo.Show();
         }
-        else if (addsready)
+        else if (interstitialReady)
         {
             ShowInterstitial();
         }
@@ -195,11 +195,11 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
             Advertisement.Show();
         }
 
-        else if (addsreadyReward)
+        else if (rewardedVideoReady)
         {
             rewardBasedVideo.Show();
         }
-        else if (addsready)
+        else if (interstitialReady)
         {
             ShowInterstitial();
         }
@@ -216,12 +216,12 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
             Chartboost.cacheInterstitial(CBLocation.Startup);
         }
 
-        else if (addsready)
+        else if (interstitialReady)
         {
             ShowInterstitial();
         }
 
-        else if (addsreadyReward)
+        else if (rewardedVideoReady)
         {
             rewardBasedVideo.Show();
         }
@@ -406,14 +406,14 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
     {
         MonoBehaviour.print("HandleInterstitialLoaded event received.");
         // Static, so readiness is shared across scene loads.
-        addsready = true;
+        interstitialReady = true;
     }
 
     public void HandleInterstitialFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
         MonoBehaviour.print(
             "HandleInterstitialFailedToLoad event received with message: " + args.Message);
-        addsready = false;
+        interstitialReady = false;
     }
 
     public void HandleInterstitialOpened(object sender, EventArgs args)
@@ -421,20 +421,20 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
         MonoBehaviour.print("HandleInterstitialOpened event received");
         // Cleared on opening so the same interstitial is not offered again. A new one needs
         // CacheInterstitialNew.
-        addsready = false;
+        interstitialReady = false;
     }
 
     void HandleInterstitialClosing(object sender, EventArgs args)
     {
         MonoBehaviour.print("HandleInterstitialClosing event received");
-        addsready = false;
+        interstitialReady = false;
     }
 
     public void HandleInterstitialClosed(object sender, EventArgs args)
     {
         MonoBehaviour.print("HandleInterstitialClosed event received");
 
-        addsready = false;
+        interstitialReady = false;
 
     }
 
@@ -451,7 +451,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
     {
         print("HandleRewardBasedVideoLoaded event received.");
         // Set only here, and cleared by every later rewarded-video event except Rewarded.
-        addsreadyReward = true;
+        rewardedVideoReady = true;
     }
 
     public void HandleRewardBasedVideoFailedToLoad(object sender, AdFailedToLoadEventArgs args)
@@ -459,25 +459,25 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
         print(
             "HandleRewardBasedVideoFailedToLoad event received with message: "
                              + args.Message);
-        addsreadyReward = false;
+        rewardedVideoReady = false;
     }
 
     public void HandleRewardBasedVideoOpened(object sender, EventArgs args)
     {
         print("HandleRewardBasedVideoOpened event received");
-        addsreadyReward = false;
+        rewardedVideoReady = false;
     }
 
     public void HandleRewardBasedVideoStarted(object sender, EventArgs args)
     {
         print("HandleRewardBasedVideoStarted event received");
-        addsreadyReward = false;
+        rewardedVideoReady = false;
     }
 
     public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
     {
         print("HandleRewardBasedVideoClosed event received");
-        addsreadyReward = false;
+        rewardedVideoReady = false;
     }
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
@@ -492,7 +492,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
     public void HandleRewardBasedVideoLeftApplication(object sender, EventArgs args)
     {
         print("HandleRewardBasedVideoLeftApplication event received");
-        addsreadyReward = false;
+        rewardedVideoReady = false;
     }
 
     #endregion
