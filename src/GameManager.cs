@@ -40,8 +40,6 @@ public class GameManager : MonoBehaviour
     void Start()
     {
 
-        AudioSource audio = GetComponent<AudioSource>();
-
         // Latch so each end-of-level ad is requested once, because Update keeps running the end
         // branches every frame.
         gameStatus = true;
