@@ -144,7 +144,7 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        else if ((missiontime <= 0))
+        else if (missiontime <= 0)
         {
             Time.timeScale = 0;
             PauseButton.SetActive(false);
@@ -206,7 +206,7 @@ public class GameManager : MonoBehaviour
     {
         // Remaining = timeLimit + startTime - timeSinceLevelLoad, rounded to whole seconds. Example:
         // 180 + 0 - 75.4 = 104.6, rounded 105, shown as "1 : 45" (floor of 105/60, 105 % 60).
-        timeElapsed.text = ("Time : " + (Mathf.FloorToInt(Mathf.Round(timeLimit + startTime - Time.timeSinceLevelLoad) / 60)) + " : " + (Mathf.Round(timeLimit + startTime - Time.timeSinceLevelLoad) % 60));
+        timeElapsed.text = "Time : " + Mathf.FloorToInt(Mathf.Round(timeLimit + startTime - Time.timeSinceLevelLoad) / 60) + " : " + (Mathf.Round(timeLimit + startTime - Time.timeSinceLevelLoad) % 60);
     }
 
     /// <summary>
@@ -243,7 +243,7 @@ public class GameManager : MonoBehaviour
 
         }
 
-        else if ((Time.timeSinceLevelLoad) <= 0)
+        else if (Time.timeSinceLevelLoad <= 0)
         {
             missionStars3.gameObject.SetActive(false);
             missionStars2.gameObject.SetActive(false);
